@@ -1,0 +1,14 @@
+namespace PELDEBEX.Library.Registry
+{
+    /// <summary>
+    /// Selects the hive; values are only consumed by the switch statements.
+    /// </summary>
+    public enum RegistryKeyType
+    {
+        ClassesRoot,
+        CurrentUser,
+        LocalMachine,
+        Users,
+        CurrentConfig
+    }
+}
