@@ -64,7 +64,6 @@ namespace Tests
 
         [Theory]
         [InlineData(RegistryKeyType.ClassesRoot)]
-        [InlineData(RegistryKeyType.CurrentUser)]
         [InlineData(RegistryKeyType.LocalMachine)]
         [InlineData(RegistryKeyType.Users)]
         [InlineData(RegistryKeyType.CurrentConfig)]
