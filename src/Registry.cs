@@ -38,6 +38,7 @@ namespace PELDEBEX.Library.Registry
                     break;
             }
             if (key == null) { return false; }
+            key.Close();
             return true;
         }
 
