@@ -1,5 +1,3 @@
-using Microsoft.Win32;
-
 namespace PELDEBEX.Library.Registry
 {
     /// <summary>
@@ -22,7 +20,7 @@ namespace PELDEBEX.Library.Registry
         private static bool IsOutlookAddInInstalled(string key)
         {
             // Only the key's presence counts; its values are not inspected.
-            if (Library.Registry.Registry.ifKeyExists(RegistryKeyType.CurrentUser, key) == false)
+            if (Registry.ifKeyExists(RegistryKeyType.CurrentUser, key) == false)
                 return false;
             return true;
         }
@@ -37,7 +35,7 @@ namespace PELDEBEX.Library.Registry
             if (IsOutlookAddInInstalled() == false) return false;
 
             // Check status in the registry
-            string loadBehavior = Library.Registry.Registry.loadKey(RegistryKeyType.CurrentUser,
+            string loadBehavior = Registry.loadKey(RegistryKeyType.CurrentUser,
                 key, "LoadBehavior", false);
 
             // Status == {3}, then active
