@@ -103,8 +103,7 @@ namespace PELDEBEX.Library.Registry
                 // Close a key already opened before the failure, then rethrow with the path for
                 // context.
                 if (key != null) key.Close();
-                string s = string.Format("Invalid key: {0}", path);
-                throw new ApplicationException(s, ex);
+                throw new ApplicationException(string.Format("Invalid key: {0}", path), ex);
             }
             string keyValue = null;
             // Null here means nothing was opened or created, so there is nothing to close.
@@ -120,8 +119,7 @@ namespace PELDEBEX.Library.Registry
                 }
                 catch (Exception ex)
                 {
-                    string s = string.Format("Invalid key: {0}", path);
-                    throw new ApplicationException(s, ex);
+                    throw new ApplicationException(string.Format("Invalid key: {0}", path), ex);
                 }
             }
             finally
@@ -187,8 +185,7 @@ namespace PELDEBEX.Library.Registry
             catch (Exception ex)
             {
                 if (key != null) key.Close();
-                string s = string.Format("Invalid key: {0}", path);
-                throw new ApplicationException(s, ex);
+                throw new ApplicationException(string.Format("Invalid key: {0}", path), ex);
             }
             // A silent no-op; callers cannot tell a skipped store from a successful one.
             if (key == null) { return; }
@@ -201,8 +198,7 @@ namespace PELDEBEX.Library.Registry
                 }
                 catch (Exception ex)
                 {
-                    string s = string.Format("Invalid key: {0}", path);
-                    throw new ApplicationException(s, ex);
+                    throw new ApplicationException(string.Format("Invalid key: {0}", path), ex);
                 }
             }
             finally
